@@ -1,0 +1,8 @@
+using Vuforia;
+
+
+public enum GridType
+{
+    RowBased,
+    ColumnBased
+}
