@@ -43,13 +43,13 @@ public class SyvolixContainer {
 	}
 
 	/// <summary>
-	/// Reads the file at SyvolixContent.pathDestiAList, which must exist.
+	/// Parses XML from a string and touches no file.
 	/// </summary>
 	public static SyvolixContainer LoadFromText(string text) 
 	{
 		XmlSerializer serializer = new XmlSerializer(typeof(SyvolixContainer));
 
-		using (StreamReader reader = new StreamReader(SyvolixContent.pathDestiAList, Encoding.UTF8))
+		using (StringReader reader = new StringReader(text))
 		{
 			return serializer.Deserialize(reader) as SyvolixContainer;
 		}

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using iGUI;
 
 public class iGUICode_Syvolix1SplashScreen : MonoBehaviour {
@@ -48,6 +49,60 @@ public class iGUICode_Syvolix1SplashScreen : MonoBehaviour {
 		
 		iGUIRoot.setAllRootDpiScale(androidCondH.dpiScale);
 		iGUIRoot.setAllRootDpiScale(androidCondW.dpiScale);
+	}
+
+	//-----------------------------------------------------
+	public void root1_Init (iGUIRoot caller) {
+
+		StartCoroutine(Inicia());
+	}
+
+	//-----------------------------------------------------
+	// First run: installs the saved list and the demo. Then loads the list, asks the server whether
+	// each downloaded catalogue has newer data, and goes on to About (first run) or the Main menu.
+	IEnumerator Inicia()
+	{
+		if (!System.IO.File.Exists(SyvolixContent.pathDestiAList))
+		{
+			WWW llista = new WWW(Url(SyvolixContent.pathOrigAList));
+			yield return llista;
+			System.IO.File.WriteAllBytes(SyvolixContent.pathDestiAList, llista.bytes);
+
+			WWW demo = new WWW(Url(SyvolixContent.pathOrig));
+			yield return demo;
+			string carpeta = System.IO.Path.GetDirectoryName(SyvolixContent.pathDesti);
+			System.IO.Directory.CreateDirectory(carpeta);
+			System.IO.File.WriteAllBytes(SyvolixContent.pathDesti, demo.bytes);
+			new ICSharpCode.SharpZipLib.Zip.FastZip().ExtractZip(SyvolixContent.pathDesti, carpeta, null);
+		}
+
+		WWW desat = new WWW("file://" + SyvolixContent.pathDestiAList);
+		yield return desat;
+		SyvolixContainer.LoadToSyvolixContent(desat.text);
+
+		foreach (Syvolix item in SyvolixContent.syvolixCollection)
+		{
+			if (item.is_favorite) continue;
+			WWW www = new WWW(Config.Servidor + "/services/getEstructuraUnitatsOnline/" + item.id + "/en/null/null/null/null/null?platform=" + Application.platform);
+			yield return www;
+			if (string.IsNullOrEmpty(www.error))
+			{
+				DorvoraContainer dades = DorvoraContainer.LoadFromText(www.text);
+				if (string.CompareOrdinal(dades.data_last_update, item.data_last_update) > 0) item.show_update = true;
+			}
+		}
+		SyvolixContainer.SaveFromSyvolixContent(SyvolixContent.pathDestiAList);
+
+		if (PlayerPrefs.GetString("mostraQualcomm", "true") == "false")
+			Application.LoadLevelAsync("Syvolix-4-MainMenu");
+		else
+			Application.LoadLevelAsync("Syvolix-2-AboutScreen");
+	}
+
+	//-----------------------------------------------------
+	static string Url(string path)
+	{
+		return path.Contains("://") ? path : "file://" + path;
 	}
 
 	//-----------------------------------------------------

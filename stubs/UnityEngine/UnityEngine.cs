@@ -236,12 +236,12 @@ namespace UnityEngine
 			return c;
 		}
 
-		internal void Attach(Component c)
+		internal void Attach(Component c, bool wake = true)
 		{
 			c.gameObject = this;
 			c.name = name;
 			components.Add(c);
-			if (c is MonoBehaviour b && scene)
+			if (c is MonoBehaviour b && scene && wake)
 			{
 				Host.Call(b, "Awake");
 				Host.NotStarted.Add(b);
