@@ -122,6 +122,8 @@ public class Session
 		controller.AssetName = "";
 		controller.modelo = modelo;
 		controller.plano2D = plano;
+		foreach (Type t in new[] { typeof(TrackableBehaviour), typeof(UserDefinedTargetBuildingBehaviour), typeof(ARTrackableEventHandler) })
+			Add(target, t);
 		code.GetField("model").SetValue(screen, modelo);
 	}
 
