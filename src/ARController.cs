@@ -168,8 +168,8 @@ public class ARController : MonoBehaviour {
 
       if (DorvoraContentAR.numrepeat > 0)
       {
-        // Relies on repes holding numrepeat entries from the last rebuild.
-        for (int i = 0; i < DorvoraContentAR.numrepeat; i++)
+        // Destroys the copies of the last rebuild, if any (repes is null until copies are first built).
+        for (int i = 0; repes != null && i < repes.Length; i++)
         {
           Destroy(repes[i]);
         }
