@@ -562,9 +562,9 @@ namespace UnityEngine
 		{
 			get
 			{
-				double sx = 2 * (w * x - y * z);
-				double ex = Math.Abs(sx) >= 1 ? Math.Sign(sx) * Math.PI / 2 : Math.Asin(sx);
-				double ey = Math.Atan2(2 * (w * y + x * z), 1 - 2 * (x * x + y * y));
+				double m02 = 2 * (w * y + x * z), m22 = 1 - 2 * (x * x + y * y);
+				double ex = Math.Atan2(2 * (w * x - y * z), Math.Sqrt(m02 * m02 + m22 * m22));
+				double ey = Math.Atan2(m02, m22);
 				double ez = Math.Atan2(2 * (w * z + x * y), 1 - 2 * (x * x + z * z));
 				return new Vector3(Deg(ex), Deg(ey), Deg(ez));
 			}

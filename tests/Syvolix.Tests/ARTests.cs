@@ -136,7 +136,7 @@ public class ARTests
 	{
 		using CatalogueServer server = App.Server();
 		Player player = AtAR(server);
-		string[] rotations = { "(0, 180, 180)", "(89.98, 0, 0)", "(270.02, 0, 0)", "(0, 0, 270)", "(0, 0, 90)", "(0, 0, 0)", "(0, 180, 180)" };
+		string[] rotations = { "(0, 180, 180)", "(90, 0, 0)", "(270, 0, 0)", "(0, 0, 270)", "(0, 0, 90)", "(0, 0, 0)", "(0, 180, 180)" };
 		foreach (string rotation in rotations)
 		{
 			player.Send("click buttonAxis");
