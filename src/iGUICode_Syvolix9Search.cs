@@ -130,6 +130,7 @@ public class iGUICode_Syvolix9Search : MonoBehaviour
 	public void textfield1_ValueChange(iGUITextfield caller) {
 		listBox.removeAll();
 		DorvoraContent.search = textfield1.value;
+		DorvoraContent.page = 0;
 		StartCoroutine(CercaIPinta(textfield1.value)); 
 	}
 	
