@@ -52,7 +52,6 @@ namespace UnityEngine
 		internal static void Step(Routine r)
 		{
 			Safe(() => { if (!r.Body.MoveNext()) Routines.Remove(r); });
-			if (Routines.Contains(r) && (r.Owner.gameObject == null)) Routines.Remove(r);
 		}
 
 		/// <summary>One frame: Start for new behaviours, Update, coroutines, due Invokes, level switch.</summary>
@@ -66,7 +65,7 @@ namespace UnityEngine
 			}
 			foreach (GameObject go in Objects.ToArray())
 				foreach (Component c in go.components.ToArray())
-					if (c is MonoBehaviour b && b.enabled && go.activeInHierarchy && go.scene) Call(b, "Update");
+					if (c is MonoBehaviour b && b.enabled && go.activeInHierarchy) Call(b, "Update");
 			foreach (Routine r in Routines.ToArray())
 				if (Routines.Contains(r) && r.Owner.gameObject != null) Step(r);
 			foreach (Pending p in Invokes.Where(p => p.At <= Time).ToArray())
