@@ -54,7 +54,24 @@ public class iGUICode_Syvolix1SplashScreen : MonoBehaviour {
 	//-----------------------------------------------------
 	public void root1_Init (iGUIRoot caller) {
 
+		EasyCodeScanner.Initialize();
+		EasyCodeScanner.OnScannerMessage += onScannerMessage;
 		StartCoroutine(Inicia());
+	}
+
+	//-----------------------------------------------------
+	// The QR scanner's answer: the id of a product of the catalogue being browsed opens it in AR.
+	static void onScannerMessage(string id)
+	{
+		foreach (Producto prod in DorvoraContent.dorvoraProductos)
+		{
+			if (prod.id_prod.ToString() != id) continue;
+			DorvoraContent.productoActual = prod;
+			DorvoraContent.loadQR = true;
+			DorvoraContent.loadFromAR = 0;
+			Application.LoadLevelAsync("Syvolix-7-ProdAR");
+			return;
+		}
 	}
 
 	//-----------------------------------------------------

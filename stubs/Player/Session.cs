@@ -1,5 +1,5 @@
 // Stand-in for the Unity player: builds each scene from its name as the scene file would, runs
-// frames on virtual time, and carries out typed commands (show, click, type, slide, scroll, wait).
+// frames on virtual time, and carries out typed commands (show, click, type, slide, scroll, scan, wait).
 using System;
 using System.Globalization;
 using System.IO;
@@ -202,7 +202,11 @@ public class Session
 				if (!(element is iGUIListBox list)) { Host.Out.WriteLine("no list box " + pair[0]); return true; }
 				list.scrollPosition = new Vector2(0, float.Parse(arg, CultureInfo.InvariantCulture));
 				break;
-			default: Host.Out.WriteLine("commands: show, click NAME, type NAME TEXT, slide NAME VALUE, scroll NAME Y, wait SECONDS, quit"); return true;
+			case "scan":
+				FieldInfo scanner = typeof(EasyCodeScanner).GetField("OnScannerMessage", BindingFlags.NonPublic | BindingFlags.Static);
+				if (scanner.GetValue(null) is Action<string> answer) Host.Safe(() => answer(rest));
+				break;
+			default: Host.Out.WriteLine("commands: show, click NAME, type NAME TEXT, slide NAME VALUE, scroll NAME Y, scan TEXT, wait SECONDS, quit"); return true;
 		}
 		Run(1f);
 		return true;

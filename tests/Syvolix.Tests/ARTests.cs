@@ -60,6 +60,26 @@ public class ARTests
 	}
 
 	[Fact]
+	public void ScannedProductIdOpensItsARCountedAsQRAndOtherTextsStayOnCatMenu()
+	{
+		using CatalogueServer server = App.Server();
+		Player player = App.AtMainMenu(server);
+		player.Send("click 0Syvolix Demo");
+		Assert.Contains("[host] scanner opens", player.Send("click buttonQR"));
+		player.Send("scan 102");
+		string show = player.Send("show");
+		Assert.StartsWith("scene Syvolix-7-ProdAR", show);
+		Assert.Contains("object plano2D tag=aparentia active=True", show);
+		Assert.Contains("[stats] qr id 102 ", server.Log.ToString());
+		Assert.DoesNotContain("[stats] modelo", server.Log.ToString());
+		player.Send("click buttonMenuAtras");
+		Assert.StartsWith("scene Syvolix-5-CatMenu", player.Send("show"));
+
+		player.Send("scan 999");
+		Assert.StartsWith("scene Syvolix-5-CatMenu", player.Send("show"));
+	}
+
+	[Fact]
 	public void FromSearchBackReturnsToSearchAndToDetailThenBackReturnsToDetail()
 	{
 		using CatalogueServer server = App.Server();
