@@ -60,7 +60,8 @@ public class iGUICode_Syvolix1SplashScreen : MonoBehaviour {
 	}
 
 	//-----------------------------------------------------
-	// The QR scanner's answer: the id of a product of the catalogue being browsed opens it in AR.
+	// The QR scanner's answer: the id of a product of the catalogue being browsed opens it in AR, its
+	// model taken as that list's AR button takes it (Public: from the server; Cat menu: from the cache).
 	static void onScannerMessage(string id)
 	{
 		foreach (Producto prod in DorvoraContent.dorvoraProductos)
@@ -68,6 +69,7 @@ public class iGUICode_Syvolix1SplashScreen : MonoBehaviour {
 			if (prod.id_prod.ToString() != id) continue;
 			DorvoraContent.productoActual = prod;
 			DorvoraContent.loadQR = true;
+			DorvoraContent.loadFrom = DorvoraContent.isOnline ? 6 : 0;
 			DorvoraContent.loadFromAR = 0;
 			Application.LoadLevelAsync("Syvolix-7-ProdAR");
 			return;

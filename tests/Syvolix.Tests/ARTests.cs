@@ -80,6 +80,19 @@ public class ARTests
 	}
 
 	[Fact]
+	public void ScannedProductInPublicLoadsItsModelFromTheServerAndBackReturnsToPublic()
+	{
+		using CatalogueServer server = App.Server();
+		Player player = App.AtMainMenu(server);
+		player.Send("click buttonPublic");
+		player.Send("click 20");
+		player.Send("scan 101");
+		Assert.Contains("object sofa_brisa tag=aparentia active=True", player.Send("show"));
+		player.Send("click buttonMenuAtras");
+		Assert.StartsWith("scene Syvolix-8-Public", player.Send("show"));
+	}
+
+	[Fact]
 	public void FromSearchBackReturnsToSearchAndToDetailThenBackReturnsToDetail()
 	{
 		using CatalogueServer server = App.Server();
