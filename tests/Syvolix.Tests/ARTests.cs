@@ -60,7 +60,7 @@ public class ARTests
 	}
 
 	[Fact]
-	public void ScannedProductIdOpensItsARCountedAsQRAndOtherTextsStayOnCatMenu()
+	public void ScannedProductIdOpensItsARCountedAsQRFromTheListItCameFromAndOtherTextsStayOnTheList()
 	{
 		using CatalogueServer server = App.Server();
 		Player player = App.AtMainMenu(server);
@@ -77,13 +77,9 @@ public class ARTests
 
 		player.Send("scan 999");
 		Assert.StartsWith("scene Syvolix-5-CatMenu", player.Send("show"));
-	}
 
-	[Fact]
-	public void ScannedProductInPublicLoadsItsModelFromTheServerAndBackReturnsToPublic()
-	{
-		using CatalogueServer server = App.Server();
-		Player player = App.AtMainMenu(server);
+		// In Public the model comes from the server, as Public's own AR button takes it.
+		player.Send("click buttonMain");
 		player.Send("click buttonPublic");
 		player.Send("click 20");
 		player.Send("scan 101");
