@@ -117,9 +117,11 @@ public class ARController : MonoBehaviour {
             Vector3 posNew = new Vector3(modelo.transform.localPosition.x, modelo.transform.localPosition.y, modelo.transform.localPosition.z + (DorvoraContentAR.distancerepeat * i) +150*i);
             repes[i] = Instantiate(modelo,posNew, Quaternion.identity) as GameObject;
             repes[i].tag = "copia";
+            // Every copy is put under the model's parent so that its localPosition is in the
+            // model's space.
+            repes[i].transform.parent = modelo.transform.parent;
             // Every copy after the first loses its touch components and collider, so it cannot be
-            // dragged on its own. It is put under the model's parent so that its localPosition is
-            // in the model's space.
+            // dragged on its own.
             if (i != 0)
             {
               Destroy(repes[i].GetComponent<TouchScript.Behaviors.Transformer2D>());
@@ -127,7 +129,6 @@ public class ARController : MonoBehaviour {
               Destroy(repes[i].GetComponent<TouchScript.Gestures.RotateGesture>());
               Destroy(repes[i].GetComponent<TouchScript.Gestures.ScaleGesture>());
               Destroy(repes[i].GetComponent<RepeatTransform>());
-              repes[i].transform.parent = modelo.transform.parent;
               repes[i].collider.enabled = false;
             }
             repes[i].transform.localScale = modelo.transform.localScale;
@@ -196,14 +197,15 @@ public class ARController : MonoBehaviour {
           // by default the reset move center on plane from camera view(modelo.transform.parent)
           modelo.transform.localPosition = Vector3.zero;
           // Restores rotations by position, so it relies on FindGameObjectsWithTag returning the
-          // same objects in the same order and count as when rotateChilds was filled during
-          // loading.
+          // model's own children in the same order and count as when rotateChilds was filled
+          // during loading; the copies' children, tagged alike, are passed over.
           hijos = GameObject.FindGameObjectsWithTag("aparentia");
 
             modelo.transform.rotation = DorvoraContentAR.rotateIniModel;
             int k = 0;
             foreach(GameObject fill in hijos)
             {
+                if (fill.transform.parent != modelo.transform) continue;
                 fill.transform.localRotation = DorvoraContentAR.rotateChilds[k];
                 k++;
             }
@@ -215,6 +217,7 @@ public class ARController : MonoBehaviour {
           // fem play en tutes les animacions
           foreach (GameObject anims in hijos)
           {
+            if (anims.GetComponent<Animation>() == null) continue;
             anims.GetComponent<Animation>().wrapMode = WrapMode.PingPong;
             // Stop before Play restarts each animation from its beginning.
             anims.GetComponent<Animation>().Stop();

@@ -174,7 +174,7 @@ public class ARTests
 	}
 
 	[Fact]
-	public void ResetRestoresTheModelAndFinishesWhenRepeatBuiltNoCopies()
+	public void ResetRestoresTheModelAndFinishesWhetherRepeatBuiltCopiesOrNone()
 	{
 		using CatalogueServer server = App.Server();
 		Player player = AtAR(server);
@@ -189,6 +189,19 @@ public class ARTests
 		Assert.Contains(Model, show);
 		Assert.Contains("iGUILabel label2 \"NUMBER: 0\"", show);
 		Assert.Contains("iGUIIntHorizontalSlider intHorizontalSlider1 value=0", show);
+
+		// Copies built, then the number set back to 0: they stand, with their models' children, when reset runs.
+		player.Send("click buttonAxis");
+		player.Send("click buttonConfig");
+		player.Send("click buttonRepeat");
+		player.Send("slide intHorizontalSlider1 2");
+		player.Send("slide floatHorizontalSlider1 200");
+		player.Send("slide intHorizontalSlider1 0");
+		Assert.Contains("copia", player.Send("show"));
+		Assert.DoesNotContain("exception", player.Send("click buttonReset"));
+		show = player.Send("show");
+		Assert.Contains(Model, show);
+		Assert.DoesNotContain("copia", show);
 	}
 
 	[Fact]
