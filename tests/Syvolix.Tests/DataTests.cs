@@ -49,7 +49,9 @@ public class DataTests
 		Assert.Equal("1970/01/01 10:10:10", saved.syvolixList[1].data_last_update);
 
 		SyvolixContent.syvolixCollection.Clear();
-		SyvolixContainer.LoadToSyvolixContent(File.ReadAllText(SyvolixContent.pathDestiAList));
+		string text = File.ReadAllText(SyvolixContent.pathDestiAList);
+		File.Delete(SyvolixContent.pathDestiAList);
+		SyvolixContainer.LoadToSyvolixContent(text);
 		Assert.Equal("Oficina", SyvolixContent.syvolixCollection[1].name);
 		Assert.True(SyvolixContent.catalogosCargados);
 	}
