@@ -175,13 +175,15 @@ public class iGUICode_Syvolix5CatMenu : MonoBehaviour
 			yield return wwwimage;
 			if (string.IsNullOrEmpty(wwwimage.error))
 			{
-				wwwimage.texture.Compress(true);
-				myImage.image = wwwimage.texture;
+				Texture2D textura = wwwimage.texture;
+				textura.Compress(true);
+				myImage.image = textura;
 			}
 			else
 			{
 				myImage.image = bg_non_icon;
 			}
+			wwwimage.Dispose();
 		}
 		else
 		{
@@ -283,8 +285,9 @@ public class iGUICode_Syvolix5CatMenu : MonoBehaviour
 			yield return wwwimage;
 			if (string.IsNullOrEmpty(wwwimage.error))
 			{
-				wwwimage.texture.Compress(true);
-				DorvoraContent.fotoProductoActual = wwwimage.texture;
+				Texture2D textura = wwwimage.texture;
+				textura.Compress(true);
+				DorvoraContent.fotoProductoActual = textura;
 			}
 			else
 			{

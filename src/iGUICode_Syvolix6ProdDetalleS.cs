@@ -144,8 +144,9 @@ public class iGUICode_Syvolix6ProdDetalleS : MonoBehaviour
 			yield return wwwimage;
 			if (string.IsNullOrEmpty(wwwimage.error))
 			{
-				wwwimage.texture.Compress(true);
-				myImage.image = wwwimage.texture;
+				Texture2D textura = wwwimage.texture;
+				textura.Compress(true);
+				myImage.image = textura;
 			}
 			else
 			{

@@ -304,13 +304,15 @@ public class iGUICode_Syvolix8Public : MonoBehaviour
             yield return wwwimage;
             if (String.IsNullOrEmpty(wwwimage.error))
             {
-                wwwimage.texture.Compress(true);
-                myImage.image = wwwimage.texture;
+                Texture2D textura = wwwimage.texture;
+                textura.Compress(true);
+                myImage.image = textura;
             }
             else
             {
                 myImage.image = bg_non_icon;
             }
+            wwwimage.Dispose();
         }
         else
         {

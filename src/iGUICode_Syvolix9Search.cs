@@ -344,11 +344,13 @@ public class iGUICode_Syvolix9Search : MonoBehaviour
 		WWW wwwimage = new WWW(pathDesti);
 		yield return wwwimage;
 		if (String.IsNullOrEmpty(wwwimage.error)) {
-			wwwimage.texture.Compress(true);
-			myImage.image = wwwimage.texture;
+			Texture2D textura = wwwimage.texture;
+			textura.Compress(true);
+			myImage.image = textura;
 		}else{
 			myImage.image = bg_non_icon;
 		}
+		wwwimage.Dispose();
 	}
 	
 	public void descargaCatalogo(iGUIElement caller){
@@ -402,8 +404,11 @@ public class iGUICode_Syvolix9Search : MonoBehaviour
 	{
 		WWW wwwimage = new WWW(pathDesti);
 		yield return wwwimage;
-		wwwimage.texture.Compress(true);
-		DorvoraContent.fotoProductoActual = wwwimage.texture;				
+		if (String.IsNullOrEmpty(wwwimage.error)) {
+			Texture2D textura = wwwimage.texture;
+			textura.Compress(true);
+			DorvoraContent.fotoProductoActual = textura;
+		}
 	}
 	
 	public void cargaCatalogoOnline(iGUIElement caller){

@@ -401,6 +401,9 @@ namespace UnityEngine
 		public AssetBundle assetBundle { get { return new AssetBundle { name = FileName, file = FileName }; } }
 
 		public static string EscapeURL(string s) { return Uri.EscapeDataString(s).Replace("%20", "+"); }
+
+		/// <summary>Frees what was downloaded.</summary>
+		public void Dispose() { bytes = new byte[0]; }
 	}
 
 	public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
