@@ -308,6 +308,8 @@ public class iGUICode_Syvolix9Search : MonoBehaviour
 		string urlOnline = Config.Servidor+"/services/getUnitatsSearch/null/en/null/null/TRUE/null/null?channel=&search="+WWW.EscapeURL(cerca ?? string.Empty)+"&page="+DorvoraContent.page+"&platform="+Application.platform;
 		WWW www = new WWW(urlOnline); 
 		yield return www;
+		// A reply to a text that has since been changed is dropped.
+		if (cerca != DorvoraContent.search) yield break;
 		if (String.IsNullOrEmpty(www.error)) {
 			SyvolixContainerSearch.UpdateToSyvolixContentSearch(www.text);
 			SyvolixContentSearch.isAllLoaded = true;
@@ -326,6 +328,8 @@ public class iGUICode_Syvolix9Search : MonoBehaviour
 		string urlOnline = Config.Servidor+"/services/getUnitatsSearch/null/en/null/null/TRUE/null/null?channel=&search="+WWW.EscapeURL(cerca ?? string.Empty)+"&page="+DorvoraContent.page+"&platform="+Application.platform;
 		WWW www = new WWW(urlOnline); 
 		yield return www;
+		// A reply to a text that has since been changed is dropped.
+		if (cerca != DorvoraContent.search) yield break;
 		if (String.IsNullOrEmpty(www.error)) {
 			SyvolixContainerSearch.LoadToSyvolixContentSearch(www.text);
 			SyvolixContentSearch.isAllLoaded = true;
@@ -333,6 +337,7 @@ public class iGUICode_Syvolix9Search : MonoBehaviour
 			loadingIndicatorMenuOnline.enabled = false;
 		}
 		else{
+			SyvolixContentSearch.syvolixListSearch.Clear();
 			SyvolixContentSearch.isAllLoaded = true;
 			iniCatSearch();
 			loadingIndicatorMenuOnline.enabled = false;
