@@ -146,11 +146,12 @@ public class iGUICode_Syvolix4MainMenu : MonoBehaviour
       }
       cat.setPositionAndSize(new Rect(0f, 0f, 1536f, 216f));
 
+      string nom = at.name;
       if (at.name.Length > Config.maxSizeLabelRows)
       {
-        at.name = at.name.Substring(0, Config.maxSizeLabelRows) + "...";
+        nom = at.name.Substring(0, Config.maxSizeLabelRows) + "...";
       }
-      cat.label = new GUIContent(at.name);
+      cat.label = new GUIContent(nom);
 
       
 

@@ -182,11 +182,12 @@ public class iGUICode_Syvolix8Public : MonoBehaviour
                 button.userData = item;
                 button.clickCallback += slideAvant;
                 button.setPositionAndSize(new Rect(0, 0, 1536, 216));
+                string nom = item.nom_es;
                 if (item.nom_es.Length > Config.maxSizeLabelRows)
                 {
-                    item.nom_es = item.nom_es.Substring(0, Config.maxSizeLabelRows) + "...";
+                    nom = item.nom_es.Substring(0, Config.maxSizeLabelRows) + "...";
                 }
-                button.label = new GUIContent(item.nom_es);
+                button.label = new GUIContent(nom);
                 if (item.id_pare == DorvoraContent.categoriaIniciOnline)
                 {
                     button.style.padding = new RectOffset(450, 0, 0, 0);

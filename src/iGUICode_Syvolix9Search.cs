@@ -177,10 +177,11 @@ public class iGUICode_Syvolix9Search : MonoBehaviour
 				miCat.userData = categoria;
 				miCat.setPositionAndSize(new Rect(0,0,1536,216));
 				miCat.clickCallback += cargaCatalogoOnline;		
+				string nom = categoria.name;
 				if (categoria.name.Length > Config.maxSizeLabelRows){
-					categoria.name = categoria.name.Substring(0,Config.maxSizeLabelRows)+"...";
+					nom = categoria.name.Substring(0,Config.maxSizeLabelRows)+"...";
 				}				
-				miCat.label = new GUIContent(categoria.name);
+				miCat.label = new GUIContent(nom);
 				if (categoria.id_pare == DorvoraContent.categoriaIniciOnline){
 					miCat.style.padding = new RectOffset (450,0,0,0);
 				
