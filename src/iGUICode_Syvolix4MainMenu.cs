@@ -393,6 +393,16 @@ public class iGUICode_Syvolix4MainMenu : MonoBehaviour
       }
       yield return null;
     }
+    if (downloadWWW.error != null)
+    {
+      // A failed download leaves the catalogue as it was: the bar goes and its buttons come back.
+      pb.enabled = false;
+      imBlanco.enabled = false;
+      update.enabled = true;
+      boton.passive = false;
+      boton.clickCallback += carregaCatalog;
+      yield break;
+    }
     if (downloadWWW.isDone && !done)
     {
       string pathFolder = Application.temporaryCachePath + "/syvolix/" + channel + "/";

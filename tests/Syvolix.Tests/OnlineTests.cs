@@ -96,22 +96,24 @@ public class OnlineTests
 	}
 
 	[Fact]
-	public void EditModeDeleteRemovesTheEntryAndItsFilesAndRewritesTheList()
+	public void EditModeDeleteRemovesTheEntryAndItsFilesAndRewritesTheListWithTheOthersWholeNames()
 	{
 		using CatalogueServer server = App.Server();
 		string folder = App.NewFolder();
 		Player p = App.AtMainMenu(server, folder);
+		string longName = "Dormitorios y vestidores a medida";
+		Assert.Contains("iGUIButton 1" + longName + " \"Dormitorios y vestidores a med...\"", Do(p, "click buttonPublic", "click Fav50", "show"));
 		Assert.Contains("iGUIButton 0Syvolix Demodelete", Do(p, "click buttonEditCat", "show"));
 		string menu = Do(p, "click 0Syvolix Demodelete", "click buttonEditCat", "show");
 		Assert.StartsWith("scene Syvolix-4-MainMenu", menu);
 		Assert.DoesNotContain("Syvolix Demo", menu);
 		Assert.False(Directory.Exists(Path.Combine(folder, "cache", "syvolix", "20")));
-		Assert.Empty(XDocument.Load(List(folder)).Descendants("syvolix"));
+		Assert.Equal(longName, (string)Assert.Single(XDocument.Load(List(folder)).Descendants("syvolix")).Element("name"));
 		Assert.DoesNotContain("Syvolix Demo", new Player(folder, server.Url).Send("show"));
 	}
 
 	[Fact]
-	public void UpdateShownAfterTheStartsCheckDownloadsAgainAndDatesTheEntryToday()
+	public void UpdateShownAfterTheStartsCheckDownloadsAgainAndDatesTheEntryTodayAndAFailedOneChangesNothing()
 	{
 		using CatalogueServer server = App.Server();
 		string folder = App.NewFolder();
@@ -120,6 +122,14 @@ public class OnlineTests
 		Assert.Contains("iGUIButton 0Syvolix Demoupdate \"Update\"", Do(p, "show"));
 		string xml = Path.Combine(folder, "cache", "syvolix", "20", "syvolix.xml");
 		DateTime unpacked = File.GetLastWriteTimeUtc(xml);
+
+		server.Dispose();
+		string failed = Do(p, "click 0Syvolix Demoupdate", "show");
+		Assert.Contains("iGUIButton 0Syvolix Demo \"Syvolix Demo\"\n        iGUIButton 0Syvolix Demoupdate \"Update\"\n", failed);
+		Assert.DoesNotContain("pbSyvolix Demo", failed);
+		Assert.Contains("<show_update>true</show_update>", File.ReadAllText(List(folder)));
+		using CatalogueServer again = CatalogueServer.Start(server.Port, App.ServerData);
+		again.Log = server.Log;
 		string menu = Do(p, "click 0Syvolix Demoupdate", "show");
 		Assert.Contains("[stats] update id 20 ", server.Log.ToString());
 		Assert.True(File.GetLastWriteTimeUtc(xml) > unpacked);
@@ -131,7 +141,7 @@ public class OnlineTests
 	}
 
 	[Fact]
-	public void SearchGivesPagesOnScrollClearsAndKeepsTheLastSearchOnReturn()
+	public void SearchGivesPagesOnScrollClearsKeepsTheLastSearchOnReturnAndShowsNoOldResultsWhenTheServerFails()
 	{
 		using CatalogueServer server = App.Server();
 		Player p = App.AtMainMenu(server);
@@ -152,6 +162,8 @@ public class OnlineTests
 		string again = Do(p, "click buttonSearch", "show");
 		Assert.Contains("textfield1 value=\"silla\"", again);
 		Assert.Contains("iGUIButton b107 \"Silla Alameda\"", again);
+		server.Dispose();
+		Assert.DoesNotContain("iGUIContainer C_A", Do(p, "type textfield1 mesa", "show"));
 	}
 
 	[Fact]
