@@ -79,13 +79,13 @@ public class iGUICode_Syvolix4MainMenu : MonoBehaviour
     iGUI.ScreenScaleCondition androidWCondition = new iGUI.ScreenScaleCondition();
     androidWCondition.name = "androidW";
     androidWCondition.device = iGUI.iGUIDevice.Android;
-    androidWCondition.resolutionCondition = iGUI.iGUIResolutionCondition.Width;
+    androidWCondition.resolutionCondition = iGUI.iGUIResolutionCondition.width;
     androidWCondition.min = Screen.width - 1;
     androidWCondition.max = Screen.width;
     androidWCondition.dpiScale = (float)Screen.width / (float)1536.0;
     condition2.name = "androidH";
     condition2.device = iGUI.iGUIDevice.Android;
-    condition2.resolutionCondition = iGUI.iGUIResolutionCondition.Height;
+    condition2.resolutionCondition = iGUI.iGUIResolutionCondition.height;
     condition2.min = Screen.height - 1;
     condition2.max = Screen.height;
     condition2.dpiScale = (float)Screen.height / (float)2048.0;

@@ -63,13 +63,13 @@ public class iGUICode_Syvolix5CatMenu : MonoBehaviour
 		ScreenScaleCondition androidW = new ScreenScaleCondition();
 		androidW.name = "androidW";
 		androidW.device = iGUIDevice.Android;
-		androidW.resolutionCondition = iGUIResolutionCondition.WidthFit;
+		androidW.resolutionCondition = iGUIResolutionCondition.width;
 		androidW.min = Screen.width - 1;
 		androidW.max = Screen.width;
 		androidW.dpiScale = Screen.width / 1536f;
 		androidH.name = "androidH";
 		androidH.device = iGUIDevice.Android;
-		androidH.resolutionCondition = iGUIResolutionCondition.HeightFit;
+		androidH.resolutionCondition = iGUIResolutionCondition.height;
 		androidH.min = Screen.height - 1;
 		androidH.max = Screen.height;
 		androidH.dpiScale = Screen.height / 2048f;

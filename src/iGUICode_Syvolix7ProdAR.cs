@@ -88,15 +88,15 @@ public class iGUICode_Syvolix7ProdAR : MonoBehaviour
 		ScreenScaleCondition iOS320portrait = new ScreenScaleCondition();
 		ScreenScaleCondition androidWidth = new ScreenScaleCondition();
 		androidWidth.name = "androidW";
-		androidWidth.device = iGUIDevice.Mobile;
-		androidWidth.resolutionCondition = iGUIResolutionCondition.WidthCondition;
+		androidWidth.device = iGUIDevice.Android;
+		androidWidth.resolutionCondition = iGUIResolutionCondition.width;
 		androidWidth.min = Screen.width - 1;
 		androidWidth.max = Screen.width;
 		androidWidth.dpiScale = Screen.width / 1536f;
 		
 		iOS320portrait.name = "androidH";
-		iOS320portrait.device = iGUIDevice.Mobile;
-		iOS320portrait.resolutionCondition = iGUIResolutionCondition.HeightCondition;
+		iOS320portrait.device = iGUIDevice.Android;
+		iOS320portrait.resolutionCondition = iGUIResolutionCondition.height;
 		iOS320portrait.min = Screen.height - 1;
 		iOS320portrait.max = Screen.height;
 		iOS320portrait.dpiScale = Screen.height / 2048f;

@@ -81,7 +81,7 @@ public class iGUICode_Syvolix8Public : MonoBehaviour
 
         scaleAW.name = "androidW" ;
         scaleAW.device = iGUIDevice.Android;
-        scaleAW.resolutionCondition = iGUI.iGUIResolutionCondition.IsWidth;
+        scaleAW.resolutionCondition = iGUI.iGUIResolutionCondition.width;
         scaleAW.min = (Screen.width - 1);
         scaleAW.max = Screen.width ;
         scaleAW.dpiScale = Screen.width / 1536f ;
@@ -89,7 +89,7 @@ public class iGUICode_Syvolix8Public : MonoBehaviour
 
         scaleAH.name = "androidH" ;
         scaleAH.device = iGUIDevice.Android ;
-        scaleAH.resolutionCondition = iGUI.iGUIResolutionCondition.IsHeight;
+        scaleAH.resolutionCondition = iGUI.iGUIResolutionCondition.height;
         scaleAH.min = (Screen.height - 1);
         scaleAH.max = Screen.height ;
         scaleAH.dpiScale = Screen.height / 2048f ;

@@ -61,14 +61,14 @@ public class iGUICode_Syvolix9Search : MonoBehaviour
 		var screenScaleCondition = new ScreenScaleCondition();
 		screenScaleCondition.name = "androidH";
 		screenScaleCondition.device = iGUIDevice.Android;
-		screenScaleCondition.resolutionCondition = iGUIResolutionCondition.minOrDpi;
+		screenScaleCondition.resolutionCondition = iGUIResolutionCondition.height;
 		screenScaleCondition.min = (int) Screen.height-1;
 		screenScaleCondition.max = (int) Screen.height;
 		screenScaleCondition.dpiScale = (float) Screen.height / (float) 2048;
 		var screenScaleConditionAndroidW = new ScreenScaleCondition();
 		screenScaleConditionAndroidW.name = "androidW";
 		screenScaleConditionAndroidW.device = iGUIDevice.Android;
-		screenScaleConditionAndroidW.resolutionCondition = iGUIResolutionCondition.minOrDpi;
+		screenScaleConditionAndroidW.resolutionCondition = iGUIResolutionCondition.width;
 		screenScaleConditionAndroidW.min = (int) Screen.width-1;
 		screenScaleConditionAndroidW.max = (int) Screen.width;
 		screenScaleConditionAndroidW.dpiScale = (float) Screen.width / (float) 1536;

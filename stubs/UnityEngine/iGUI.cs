@@ -8,9 +8,9 @@ namespace iGUI
 {
 	public delegate void iGUIEventCallback(iGUIElement caller);
 
-	public enum iGUIDevice { Android, Mobile }
+	public enum iGUIDevice { Android }
 
-	public enum iGUIResolutionCondition { width, height, Width, Height, WidthFit, HeightFit, WidthCondition, HeightCondition, IsWidth, IsHeight, minOrDpi }
+	public enum iGUIResolutionCondition { width, height }
 
 	public enum iGUILayout { FreeLayout, vertical, Horizontal }
 
