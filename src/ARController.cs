@@ -33,9 +33,8 @@ public class ARController : MonoBehaviour {
 		// Angle of the point around the screen centre, clockwise from straight up. Screen y is
 		// inverted so that up is positive.
 		double tang = System.Math.Atan2 ((x-(Screen.width/2)),((Screen.height/2)-y));
-		// 57.29578 is 180/π, converting radians to degrees. A point level with the centre and to
-		// its right gives atan2(+dx, 0) = 90°.
-		float newRotY = (float)tang * 57.29578f;
+		// A point level with the centre and to its right gives atan2(+dx, 0) = 90°.
+		float newRotY = (float)tang * Mathf.Rad2Deg;
 		return newRotY;
 	}
 
@@ -263,11 +262,11 @@ public class ARController : MonoBehaviour {
 				local = DorvoraContent.lastModel;
 			}
 			else if (DorvoraContent.loadFrom == 0 || DorvoraContent.loadFrom == 1) {
-				local = "file://" + DorvoraContent.rutaChannel +  DorvoraContent.productoActual.modelo_3d.ToString().Trim();
+				local = "file://" + DorvoraContent.rutaChannel +  DorvoraContent.productoActual.modelo_3d.Trim();
         DorvoraContentAR.porcientodescarga = 1;
 			}
 			else {
-				local = DorvoraContent.productoActual.modelo_3d.ToString().Trim();
+				local = DorvoraContent.productoActual.modelo_3d.Trim();
 			}
 			DorvoraContent.lastModel = local;
 
@@ -343,10 +342,10 @@ public class ARController : MonoBehaviour {
 			if (DorvoraContent.loadFrom == 10) {
 				local2d = DorvoraContent.lastModel;
 			}		else if (DorvoraContent.loadFrom == 0 || DorvoraContent.loadFrom == 1) {
-				local2d = "file://" + DorvoraContent.rutaChannel +  DorvoraContent.productoActual.modelo_2d.ToString().Trim();
+				local2d = "file://" + DorvoraContent.rutaChannel +  DorvoraContent.productoActual.modelo_2d.Trim();
         DorvoraContentAR.porcientodescarga = 1;
 			} else {
-				local2d = DorvoraContent.productoActual.modelo_2d.ToString().Trim();
+				local2d = DorvoraContent.productoActual.modelo_2d.Trim();
 			}
 			DorvoraContent.lastModel = local2d;
 

@@ -97,7 +97,7 @@ public class iGUICode_Syvolix2AboutScreen : MonoBehaviour {
 	public void button1_Click (iGUIButton caller) 
 	{
 		PlayerPrefs.SetString("mostraQualcomm","false");
-		SettingApa SA = gameObject.AddComponent<SettingApa>() as SettingApa;
+		SettingApa SA = gameObject.AddComponent<SettingApa>();
 		SA.Save();
 		loadLevel("Syvolix-3-TutorialScreen");
 

@@ -65,9 +65,6 @@ public class iGUICode_Syvolix4MainMenu : MonoBehaviour
   public Material loadMat;
   // singleton instance
   private static iGUICode_Syvolix4MainMenu instance;
-  public iGUICode_Syvolix4MainMenu()
-  {
-  }
   private void Awake()
   {
     instance = this;
@@ -82,13 +79,13 @@ public class iGUICode_Syvolix4MainMenu : MonoBehaviour
     androidWCondition.resolutionCondition = iGUI.iGUIResolutionCondition.width;
     androidWCondition.min = Screen.width - 1;
     androidWCondition.max = Screen.width;
-    androidWCondition.dpiScale = (float)Screen.width / (float)1536.0;
+    androidWCondition.dpiScale = Screen.width / 1536f;
     condition2.name = "androidH";
     condition2.device = iGUI.iGUIDevice.Android;
     condition2.resolutionCondition = iGUI.iGUIResolutionCondition.height;
     condition2.min = Screen.height - 1;
     condition2.max = Screen.height;
-    condition2.dpiScale = (float)Screen.height / (float)2048.0;
+    condition2.dpiScale = Screen.height / 2048f;
     iGUI.iGUIRoot.setAllRootDpiScale(condition2.dpiScale);//adjust all roots scale to condition match
     iGUI.iGUIRoot.setAllRootDpiScale(androidWCondition.dpiScale);//adjust all roots scale to condition match
     if (SyvolixContent.revisaUpdates)
@@ -131,7 +128,7 @@ public class iGUICode_Syvolix4MainMenu : MonoBehaviour
       myContainer.layout = iGUI.iGUILayout.vertical;
 
       iGUI.iGUIButton cat = myContainer.addElement<iGUI.iGUIButton>();
-      cat.setVariableName(i.ToString() + at.name.ToString());
+      cat.setVariableName(i.ToString() + at.name);
       cat.userData = at;
       
       if (!at.is_favorite)
@@ -158,7 +155,7 @@ public class iGUICode_Syvolix4MainMenu : MonoBehaviour
       if (at.show_update && !at.is_favorite)
       {
         iGUI.iGUIButton updateButton = myContainer.addElement<iGUI.iGUIButton>();
-        updateButton.setVariableName(i.ToString() + at.name.ToString() + "update");
+        updateButton.setVariableName(i.ToString() + at.name + "update");
         updateButton.userData = at;
         if (estat == 1)
         {
@@ -175,7 +172,7 @@ public class iGUICode_Syvolix4MainMenu : MonoBehaviour
       if (estat == 1)
       {
         iGUI.iGUIButton deleteButton = myContainer.addElement<iGUI.iGUIButton>();
-        deleteButton.setVariableName(i.ToString() + at.name.ToString() + "delete");
+        deleteButton.setVariableName(i.ToString() + at.name + "delete");
         deleteButton.userData = at;
         deleteButton.clickCallback += deleteCatalog;
         deleteButton.setCustomStyle("buttonEsborra");
@@ -206,8 +203,7 @@ public class iGUICode_Syvolix4MainMenu : MonoBehaviour
 
   public void carregaCatalogOnline(iGUI.iGUIElement caller)
   {
-    Syvolix el = new Syvolix();
-    el = (Syvolix)caller.userData;
+    Syvolix el = (Syvolix)caller.userData;
     DorvoraContent.categoriaActualOnline = el.id;
     DorvoraContent.categoriaOnlineNom = el.name;
     SyvolixContent.revisaUpdates = true;
@@ -216,8 +212,7 @@ public class iGUICode_Syvolix4MainMenu : MonoBehaviour
 
   public void carregaCatalog(iGUI.iGUIElement caller)
   {
-    Syvolix el = new Syvolix();
-    el = (Syvolix)caller.userData;
+    Syvolix el = (Syvolix)caller.userData;
     StartCoroutine(LoadDorvora(el.id.ToString(), el.name));
   }
 
@@ -241,7 +236,7 @@ public class iGUICode_Syvolix4MainMenu : MonoBehaviour
       {
         if (_dorvoraCollection.categorias[i].id_pare == 0)
         {
-          DorvoraContent.categoriaInici = int.Parse(_dorvoraCollection.categorias[i].id_cat.ToString());
+          DorvoraContent.categoriaInici = _dorvoraCollection.categorias[i].id_cat;
           DorvoraContent.categoriaActual = DorvoraContent.categoriaInici;
           _dorvoraCollection.categorias[i].nom_es = nomCat;
         }
@@ -261,8 +256,7 @@ public class iGUICode_Syvolix4MainMenu : MonoBehaviour
 
   public void deleteCatalog(iGUI.iGUIElement caller) //eliminar directorio completo
   {
-    Syvolix el = new Syvolix();
-    el = (Syvolix)caller.userData;
+    Syvolix el = (Syvolix)caller.userData;
     SyvolixContent.syvolixCollection.Remove(el);
     if (!el.is_favorite)
     {
@@ -302,8 +296,7 @@ public class iGUICode_Syvolix4MainMenu : MonoBehaviour
   {
 
     //bajar y descomprimir el dorvora
-    Syvolix el = new Syvolix();
-    el = (Syvolix)caller.userData;
+    Syvolix el = (Syvolix)caller.userData;
     string[] separadores = el.data_last_update.Split(' ');
 
     iGUI.iGUIElement[] elementos = caller.transform.parent.GetComponent<iGUI.iGUIContainer>().items;
@@ -317,7 +310,7 @@ public class iGUICode_Syvolix4MainMenu : MonoBehaviour
     image2.setPositionAndSize(new Rect(1f, 0.5f, 340f, 170f));
 
     iGUI.iGUIProgressBar pb = caller.transform.parent.GetComponent<iGUI.iGUIContainer>().addElement<iGUI.iGUIProgressBar>();
-    pb.setVariableName("pb" + el.name.ToString());
+    pb.setVariableName("pb" + el.name);
     pb.setPositionAndSize(new Rect(0.95f, 0.5f, 280f, 48f));
     pb.min = 0;
     pb.max = 1.0f;
@@ -343,8 +336,7 @@ public class iGUICode_Syvolix4MainMenu : MonoBehaviour
   public void updateCatalog(iGUI.iGUIElement caller)
   {
     //bajar y descomprimir el dorvora
-    Syvolix el = new Syvolix();
-    el = (Syvolix)caller.userData;
+    Syvolix el = (Syvolix)caller.userData;
     string[] separadores = el.data_last_update.Split(' ');
 
     iGUI.iGUIElement[] elementos = caller.transform.parent.GetComponent<iGUI.iGUIContainer>().items;
@@ -359,7 +351,7 @@ public class iGUICode_Syvolix4MainMenu : MonoBehaviour
     image2.setPositionAndSize(new Rect(1f, 0.5f, 340f, 170f));
 
     iGUI.iGUIProgressBar pb = caller.transform.parent.GetComponent<iGUI.iGUIContainer>().addElement<iGUI.iGUIProgressBar>();
-    pb.setVariableName("pb" + el.name.ToString());
+    pb.setVariableName("pb" + el.name);
     pb.setPositionAndSize(new Rect(0.95f, 0.5f, 280f, 48f));
     pb.min = 0;
     pb.max = 1.0f;

@@ -196,8 +196,7 @@ public class iGUICode_Syvolix5CatMenu : MonoBehaviour
 
 	public void slideAvant(iGUIElement caller)
 	{
-		Categoria myCat = new Categoria();
-		myCat = (Categoria)caller.userData;
+		Categoria myCat = (Categoria)caller.userData;
 		DorvoraContent.categoriaActual = myCat.id_cat;
 		DorvoraContent.categoriaPare = myCat.id_pare;
 		float width = listBox.positionAndSize.width;
@@ -267,8 +266,7 @@ public class iGUICode_Syvolix5CatMenu : MonoBehaviour
 
 	public void cargaDetalle(iGUIElement caller)
 	{
-		Producto myProd = new Producto();
-		myProd = (Producto)caller.userData;
+		Producto myProd = (Producto)caller.userData;
 		DorvoraContent.productoActual = myProd;
 		string url = null;
 		if (DorvoraContent.productoActual.foto_producto == null) { url = null; } else { url = DorvoraContent.rutaChannel + DorvoraContent.productoActual.foto_producto.Trim(); }
@@ -309,8 +307,7 @@ public class iGUICode_Syvolix5CatMenu : MonoBehaviour
 
 	public void cargaAR(iGUIElement caller)
 	{
-		Producto myProd = new Producto();
-		myProd = (Producto)caller.userData;
+		Producto myProd = (Producto)caller.userData;
 		DorvoraContent.productoActual = myProd;
 		string url = null;
 		if (DorvoraContent.productoActual.foto_producto == null) { url = null; } else { url = DorvoraContent.rutaChannel + DorvoraContent.productoActual.foto_producto.Trim(); }

@@ -95,7 +95,7 @@ public class iGUICode_Syvolix6ProdDetalleS : MonoBehaviour
 	{
 		loadMat.SetFloat("_Cutoff", 1);
 		loader.enabled = false;
-		label1.label.text = DorvoraContent.productoActual.titulo.ToString();
+		label1.label.text = DorvoraContent.productoActual.titulo;
 		if (label1.label.text.Length > Config.maxSizeLabelTitle) label1.label.text = label1.label.text.Substring(0, Config.maxSizeLabelTitle) + "...";
 		string descripcio = DorvoraContent.productoActual.descripcion;
 		descripcio = descripcio.Replace("<p>", string.Empty);

@@ -125,7 +125,7 @@ public class iGUICode_Syvolix7ProdAR : MonoBehaviour
 			
 		ApagaButtons();
 		
-		label1.label.text = DorvoraContent.productoActual.titulo.ToString();
+		label1.label.text = DorvoraContent.productoActual.titulo;
 		if(label1.label.text.Length>Config.maxSizeLabelTitle)
 		{
 			label1.label.text = label1.label.text.Substring(0,Config.maxSizeLabelTitle)+"...";
@@ -155,7 +155,7 @@ public class iGUICode_Syvolix7ProdAR : MonoBehaviour
 		
 		GameObject[] objectos = GameObject.FindGameObjectsWithTag("aparentia");                 
 		foreach (GameObject objeto in objectos) { 
-			Destroy(objeto.gameObject); 
+			Destroy(objeto); 
 		} 
 		
 		if(DorvoraContent.isOnline){
@@ -188,7 +188,7 @@ public class iGUICode_Syvolix7ProdAR : MonoBehaviour
 		
 		GameObject[] objectos = GameObject.FindGameObjectsWithTag("aparentia");                 
 		foreach (GameObject objeto in objectos) { 
-			Destroy(objeto.gameObject); 
+			Destroy(objeto); 
 		} 
 		
 		loadLevel("Syvolix-6-ProdDetalleS");

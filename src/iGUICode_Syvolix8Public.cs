@@ -325,8 +325,7 @@ public class iGUICode_Syvolix8Public : MonoBehaviour
     public void descargaCatalogo(iGUIElement caller)
     {
         caller.passive = true;
-        Categoria cAur = new Categoria();
-        cAur = (Categoria)caller.userData;
+        Categoria cAur = (Categoria)caller.userData;
         caller.GetComponent<iGUIButton>().style.normal.background = downloadOn;
         SyvolixContent.AddCatalog(cAur);
         loadLevel("Syvolix-4-MainMenu");
@@ -335,8 +334,7 @@ public class iGUICode_Syvolix8Public : MonoBehaviour
     public void marcaFavorite(iGUIElement caller)
     {
         caller.passive = true;
-        Categoria cAur = new Categoria();
-        cAur = (Categoria)caller.userData;
+        Categoria cAur = (Categoria)caller.userData;
         caller.GetComponent<iGUIButton>().style.normal.background = favoriteOn;
         SyvolixContent.AddFavorite(cAur);
         loadLevel("Syvolix-4-MainMenu");
@@ -345,8 +343,7 @@ public class iGUICode_Syvolix8Public : MonoBehaviour
     public void slideAvant(iGUIElement caller)
     {
         DorvoraContent.isAllLoaded = false;
-        Categoria cat = new Categoria();
-        cat = (Categoria)caller.userData;
+        Categoria cat = (Categoria)caller.userData;
         DorvoraContent.categoriaActualOnline = cat.id_cat;
         DorvoraContent.categoriaPare = cat.id_pare; 
 
@@ -367,16 +364,16 @@ public class iGUICode_Syvolix8Public : MonoBehaviour
         if (x == 0 && y == 0)
         {
             CarregaItems(1);
-            listBox.moveTo(new Rect(0, 0, width, height), new Rect(- (1f * Screen.width / root1.dpiScale), 0, width, height), 0.5f);
-            listBoxTemp.moveTo(new Rect(1f * Screen.width / root1.dpiScale, 0, width, height), new Rect(0, 0, width, height), 0.5f);
+            listBox.moveTo(new Rect(0, 0, width, height), new Rect(- (Screen.width / root1.dpiScale), 0, width, height), 0.5f);
+            listBoxTemp.moveTo(new Rect(Screen.width / root1.dpiScale, 0, width, height), new Rect(0, 0, width, height), 0.5f);
             Invoke("esborraItemsLB", 0.6f);
             
         }
         else
         {
             CarregaItems(0);  
-            listBoxTemp.moveTo(new Rect(0, 0, width, height), new Rect(-(1f * Screen.width / root1.dpiScale), 0, width, height), 0.5f);
-            listBox.moveTo(new Rect(1f * Screen.width / root1.dpiScale, 0, width, height), new Rect(0, 0, width, height), 0.5f);
+            listBoxTemp.moveTo(new Rect(0, 0, width, height), new Rect(-(Screen.width / root1.dpiScale), 0, width, height), 0.5f);
+            listBox.moveTo(new Rect(Screen.width / root1.dpiScale, 0, width, height), new Rect(0, 0, width, height), 0.5f);
             Invoke("esborraItemsLBT", 0.6f);
         }
     }
@@ -413,15 +410,15 @@ public class iGUICode_Syvolix8Public : MonoBehaviour
         if (x == 0 && y == 0)
         {
             CarregaItems(1);
-            listBox.moveTo(new Rect(0, 0, width, height), new Rect(1f * Screen.width / root1.dpiScale, 0, width, height), 0.5f);
-            listBoxTemp.moveTo(new Rect(-(1f * Screen.width / root1.dpiScale), 0, width, height), new Rect(0, 0, width, height), 0.5f);
+            listBox.moveTo(new Rect(0, 0, width, height), new Rect(Screen.width / root1.dpiScale, 0, width, height), 0.5f);
+            listBoxTemp.moveTo(new Rect(-(Screen.width / root1.dpiScale), 0, width, height), new Rect(0, 0, width, height), 0.5f);
             Invoke("esborraItemsLB", 0.6f);
         }
         else
         {
             CarregaItems(0);  
-            listBoxTemp.moveTo(new Rect(0, 0, width, height), new Rect(1f * Screen.width / root1.dpiScale, 0, width, height), 0.5f);
-            listBox.moveTo(new Rect(-(1f * Screen.width / root1.dpiScale), 0, width, height), new Rect(0, 0, width, height), 0.5f);
+            listBoxTemp.moveTo(new Rect(0, 0, width, height), new Rect(Screen.width / root1.dpiScale, 0, width, height), 0.5f);
+            listBox.moveTo(new Rect(-(Screen.width / root1.dpiScale), 0, width, height), new Rect(0, 0, width, height), 0.5f);
             Invoke("esborraItemsLBT", 0.6f);
         }
     }
@@ -431,8 +428,7 @@ public class iGUICode_Syvolix8Public : MonoBehaviour
 
     public void cargaDetalle(iGUIElement caller)
     {
-        Producto prod = new Producto();
-        prod = (Producto)caller.userData;
+        Producto prod = (Producto)caller.userData;
 
         DorvoraContent.productoActual = prod;
         DorvoraContent.loadFrom = 6;
@@ -440,8 +436,7 @@ public class iGUICode_Syvolix8Public : MonoBehaviour
     }
     public void cargaAR(iGUIElement caller)
     {
-        Producto prod = new Producto();
-        prod = (Producto)caller.userData;
+        Producto prod = (Producto)caller.userData;
 
         DorvoraContent.productoActual = prod;
         DorvoraContent.loadFrom = 6;
@@ -547,7 +542,7 @@ public class iGUICode_Syvolix8Public : MonoBehaviour
     public void loadLevel(string name)
     {
         loadMat.SetFloat("_Cutoff", 1);
-        loader.enabled = true; ;
+        loader.enabled = true;
         Resources.UnloadUnusedAssets();
         System.GC.Collect();
         AsyncOperation async = Application.LoadLevelAsync(name);

@@ -62,16 +62,16 @@ public class iGUICode_Syvolix9Search : MonoBehaviour
 		screenScaleCondition.name = "androidH";
 		screenScaleCondition.device = iGUIDevice.Android;
 		screenScaleCondition.resolutionCondition = iGUIResolutionCondition.height;
-		screenScaleCondition.min = (int) Screen.height-1;
-		screenScaleCondition.max = (int) Screen.height;
-		screenScaleCondition.dpiScale = (float) Screen.height / (float) 2048;
+		screenScaleCondition.min = Screen.height-1;
+		screenScaleCondition.max = Screen.height;
+		screenScaleCondition.dpiScale = Screen.height / 2048f;
 		var screenScaleConditionAndroidW = new ScreenScaleCondition();
 		screenScaleConditionAndroidW.name = "androidW";
 		screenScaleConditionAndroidW.device = iGUIDevice.Android;
 		screenScaleConditionAndroidW.resolutionCondition = iGUIResolutionCondition.width;
-		screenScaleConditionAndroidW.min = (int) Screen.width-1;
-		screenScaleConditionAndroidW.max = (int) Screen.width;
-		screenScaleConditionAndroidW.dpiScale = (float) Screen.width / (float) 1536;
+		screenScaleConditionAndroidW.min = Screen.width-1;
+		screenScaleConditionAndroidW.max = Screen.width;
+		screenScaleConditionAndroidW.dpiScale = Screen.width / 1536f;
 		iGUIRoot.setAllRootDpiScale( screenScaleCondition.dpiScale );
 		iGUIRoot.setAllRootDpiScale( screenScaleConditionAndroidW.dpiScale );
 
@@ -230,8 +230,7 @@ public class iGUICode_Syvolix9Search : MonoBehaviour
 						
 			if (categoria.productos.Length > 0){				
 				for (int k = 0; k < categoria.productos.Length; k++) {
-					Producto product = new Producto();
-					product = categoria.productos[k];					
+					Producto product = categoria.productos[k];					
 					if (existe("C_A_"+product.id_prod.ToString())){
 						continue;
 						}else{
@@ -280,7 +279,7 @@ public class iGUICode_Syvolix9Search : MonoBehaviour
 		if(listBox.GetComponentsInChildren<iGUIContainer>() != null) {
 			iGUIElement[] hijos = listBox.GetComponentsInChildren<iGUIContainer>();
 				foreach(iGUIElement child in hijos) {
-					string catBao  = ((iGUIContainer)child.GetComponent <iGUIContainer>()).variableName.ToString();
+					string catBao  = child.GetComponent <iGUIContainer>().variableName;
 					if (catBao == cat){
 						return true;
 					}
@@ -362,8 +361,7 @@ public class iGUICode_Syvolix9Search : MonoBehaviour
 	public void descargaCatalogo(iGUIElement caller){
 		caller.opacity = 2.0f;
 		Categoria catN = new Categoria();
-		SyvolixSearch cat = new SyvolixSearch();
-		cat = ((SyvolixSearch)caller.userData);
+		SyvolixSearch cat = (SyvolixSearch)caller.userData;
 		catN.id_cat = cat.id;
 		catN.id_pare = cat.id_pare;
 		catN.nom_es = cat.name;
@@ -376,8 +374,7 @@ public class iGUICode_Syvolix9Search : MonoBehaviour
 	public void marcaFavorite(iGUIElement caller){
 		caller.opacity = 2.0f;
 		Categoria catN = new Categoria();
-		SyvolixSearch cat = new SyvolixSearch();
-		cat = ((SyvolixSearch)caller.userData);
+		SyvolixSearch cat = (SyvolixSearch)caller.userData;
 		catN.id_cat = cat.id;
 		catN.id_pare = cat.id_pare;
 		catN.nom_es = cat.name;
@@ -388,8 +385,7 @@ public class iGUICode_Syvolix9Search : MonoBehaviour
 	}
 		
 	public void cargaDetalle(iGUIElement caller){
-		Producto prod = new Producto();
-		prod = ((Producto)caller.userData);
+		Producto prod = (Producto)caller.userData;
 		DorvoraContent.productoActual = prod;
 		string pathFoto = DorvoraContent.productoActual.foto_producto.Trim();
 		StartCoroutine(LoadFoto(pathFoto));
@@ -398,8 +394,7 @@ public class iGUICode_Syvolix9Search : MonoBehaviour
 	}
 	
 	public void cargaAR(iGUIElement caller){
-		Producto prod = new Producto();
-		prod = ((Producto)caller.userData);
+		Producto prod = (Producto)caller.userData;
 		DorvoraContent.productoActual = prod;
 		DorvoraContent.loadFrom = 9;
 		DorvoraContent.loadFromAR = 2;
@@ -419,8 +414,7 @@ public class iGUICode_Syvolix9Search : MonoBehaviour
 	
 	public void cargaCatalogoOnline(iGUIElement caller){
 		Categoria catN = new Categoria();
-		SyvolixSearch cat = new SyvolixSearch();
-		cat = ((SyvolixSearch)caller.userData);
+		SyvolixSearch cat = (SyvolixSearch)caller.userData;
 		catN.id_cat = cat.id;
 		catN.id_pare = cat.id_pare;
 		catN.nom_es = cat.name;

@@ -442,6 +442,11 @@ namespace UnityEngine
 
 	public struct Resolution { public int width; public int height; }
 
+	public static class Mathf
+	{
+		public const float Rad2Deg = 57.29578f;
+	}
+
 	public static class Screen
 	{
 		public static int width { get { return 1536; } }
