@@ -104,9 +104,9 @@ public class ARController : MonoBehaviour {
           // Existing copies are removed first so that each update replaces them instead of adding
           // to them.
           GameObject[] copias = GameObject.FindGameObjectsWithTag("copia");
-          foreach (GameObject escllop in copias)
+          foreach (GameObject copia in copias)
           {
-            Destroy(escllop);
+            Destroy(copia);
           }
           repes = new GameObject[DorvoraContentAR.numrepeat];
 
@@ -155,9 +155,9 @@ public class ARController : MonoBehaviour {
     {
       // While repeat is off, any tagged copies are removed on every frame.
       GameObject[] copias = GameObject.FindGameObjectsWithTag("copia");
-      foreach (GameObject escllop in copias)
+      foreach (GameObject copia in copias)
       {
-        Destroy(escllop);
+        Destroy(copia);
       }
       modelo.SetActive(true);
     }

@@ -41,11 +41,11 @@ public class ARTrackableEventHandler : MonoBehaviour, ITrackableEventHandler
 			DorvoraContentAR.takeImageUserTracker = false;
 		}
 
-		if (DorvoraContentAR.cancelUserTRacker)
+		if (DorvoraContentAR.cancelUserTracker)
 		{
 			constructorTarget.StopScanning();
 			DorvoraContentAR.creatingUserTracker = false;
-			DorvoraContentAR.cancelUserTRacker = false;
+			DorvoraContentAR.cancelUserTracker = false;
 		}
 	}
 }

@@ -32,7 +32,7 @@ public class DorvoraContentAR
 	public static bool creatingUserTracker = false;
 	public static bool startUserTracker = false;
 	public static bool takeImageUserTracker = false;
-	public static bool cancelUserTRacker = false;
+	public static bool cancelUserTracker = false;
 
 	public static string ARFotoName = string.Empty;
 }

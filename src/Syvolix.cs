@@ -70,9 +70,9 @@ public class SyvolixContainer {
   }
 
   /// <summary>
-  /// text is the destination path. The whole collection is rewritten each time.
+  /// Writes to path. The whole collection is rewritten each time.
   /// </summary>
-  public static void SaveFromSyvolixContent(string text) {
+  public static void SaveFromSyvolixContent(string path) {
 		int i = 0;
     SyvolixContainer aCont = new SyvolixContainer ();
     aCont.syvolixList = new Syvolix[SyvolixContent.syvolixCollection.Count];
@@ -88,7 +88,7 @@ public class SyvolixContainer {
       aCont.syvolixList[i].show_update = c.show_update;
       i++;
     }
-    aCont.Save (text);
+    aCont.Save (path);
   }
 
 

@@ -71,8 +71,8 @@ public class SyvolixContent : MonoBehaviour {
 	public static void updateData(int itemUpdate){
 		int i=0;
 		string format = "yyyy/MM/dd HH:mm:ss";
-		foreach (Syvolix syvolixNew in syvolixCollection) {
-			if(syvolixNew.id == itemUpdate)
+		foreach (Syvolix item in syvolixCollection) {
+			if(item.id == itemUpdate)
 			{
 				// i counts foreach steps, so it matches the list index.
 				syvolixCollection[i].show_update = false;

@@ -72,7 +72,7 @@ public class iGUICode_Syvolix4MainMenu : MonoBehaviour
   // Use this for initialization
   private void Start()
   {
-    iGUI.ScreenScaleCondition condition2 = new iGUI.ScreenScaleCondition();
+    iGUI.ScreenScaleCondition androidHCondition = new iGUI.ScreenScaleCondition();
     iGUI.ScreenScaleCondition androidWCondition = new iGUI.ScreenScaleCondition();
     androidWCondition.name = "androidW";
     androidWCondition.device = iGUI.iGUIDevice.Android;
@@ -80,13 +80,13 @@ public class iGUICode_Syvolix4MainMenu : MonoBehaviour
     androidWCondition.min = Screen.width - 1;
     androidWCondition.max = Screen.width;
     androidWCondition.dpiScale = Screen.width / 1536f;
-    condition2.name = "androidH";
-    condition2.device = iGUI.iGUIDevice.Android;
-    condition2.resolutionCondition = iGUI.iGUIResolutionCondition.height;
-    condition2.min = Screen.height - 1;
-    condition2.max = Screen.height;
-    condition2.dpiScale = Screen.height / 2048f;
-    iGUI.iGUIRoot.setAllRootDpiScale(condition2.dpiScale);//adjust all roots scale to condition match
+    androidHCondition.name = "androidH";
+    androidHCondition.device = iGUI.iGUIDevice.Android;
+    androidHCondition.resolutionCondition = iGUI.iGUIResolutionCondition.height;
+    androidHCondition.min = Screen.height - 1;
+    androidHCondition.max = Screen.height;
+    androidHCondition.dpiScale = Screen.height / 2048f;
+    iGUI.iGUIRoot.setAllRootDpiScale(androidHCondition.dpiScale);//adjust all roots scale to condition match
     iGUI.iGUIRoot.setAllRootDpiScale(androidWCondition.dpiScale);//adjust all roots scale to condition match
     if (SyvolixContent.revisaUpdates)
     {

@@ -119,7 +119,7 @@ public class iGUICode_Syvolix6ProdDetalleS : MonoBehaviour
 		//Estadístiques		
 		string ruta = Config.Servidor + "/estadis/ficha/?id_unitat_o_cat=" + DorvoraContent.productoActual.id_prod.ToString() + "&platform=" + Application.platform + "&resolucion=" + Screen.currentResolution.width.ToString() + "-" + Screen.currentResolution.height.ToString() + "&so=" + SystemInfo.operatingSystem + "&devuid=" + SystemInfo.deviceUniqueIdentifier + "&devmodel=" + SystemInfo.deviceModel + "&app=syvolix";
 		ruta = ruta.Replace(" ", "_");
-		WWW myESTAD = new WWW(ruta);
+		WWW estadis = new WWW(ruta);
 
 		if (!DorvoraContent.isOnline)
 		{

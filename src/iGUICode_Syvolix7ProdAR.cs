@@ -85,7 +85,7 @@ public class iGUICode_Syvolix7ProdAR : MonoBehaviour
 	}
 	private void Start()
 	{
-		ScreenScaleCondition iOS320portrait = new ScreenScaleCondition();
+		ScreenScaleCondition androidHeight = new ScreenScaleCondition();
 		ScreenScaleCondition androidWidth = new ScreenScaleCondition();
 		androidWidth.name = "androidW";
 		androidWidth.device = iGUIDevice.Android;
@@ -94,14 +94,14 @@ public class iGUICode_Syvolix7ProdAR : MonoBehaviour
 		androidWidth.max = Screen.width;
 		androidWidth.dpiScale = Screen.width / 1536f;
 		
-		iOS320portrait.name = "androidH";
-		iOS320portrait.device = iGUIDevice.Android;
-		iOS320portrait.resolutionCondition = iGUIResolutionCondition.height;
-		iOS320portrait.min = Screen.height - 1;
-		iOS320portrait.max = Screen.height;
-		iOS320portrait.dpiScale = Screen.height / 2048f;
+		androidHeight.name = "androidH";
+		androidHeight.device = iGUIDevice.Android;
+		androidHeight.resolutionCondition = iGUIResolutionCondition.height;
+		androidHeight.min = Screen.height - 1;
+		androidHeight.max = Screen.height;
+		androidHeight.dpiScale = Screen.height / 2048f;
 
-		iGUIRoot.setAllRootDpiScale(iOS320portrait.dpiScale);	
+		iGUIRoot.setAllRootDpiScale(androidHeight.dpiScale);	
 		iGUIRoot.setAllRootDpiScale(androidWidth.dpiScale);	
 	}
 	public void root1_Init(iGUIRoot caller)
@@ -146,7 +146,7 @@ public class iGUICode_Syvolix7ProdAR : MonoBehaviour
 
 
 		url = url.Replace(" ","_");
-		WWW myP_www = new WWW(url);
+		WWW estadis = new WWW(url);
 	}
 	
 	public void buttonMenuAtras_Click(iGUIButton caller)
@@ -520,7 +520,7 @@ public class iGUICode_Syvolix7ProdAR : MonoBehaviour
 	
 	public void buttonCancel_Click(iGUIButton caller)
 	{
-		DorvoraContentAR.cancelUserTRacker = true;
+		DorvoraContentAR.cancelUserTracker = true;
 		containerUserTracker.enabled = false;
 		container4.enabled = true;
 	}

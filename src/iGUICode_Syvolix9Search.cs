@@ -187,9 +187,9 @@ public class iGUICode_Syvolix9Search : MonoBehaviour
 				
 					iGUIButton Downloadcat = menuCategoria.addElement <iGUIButton> ();
 					bool bdownload = true;
-					foreach (Syvolix premium in SyvolixContent.syvolixCollection)
+					foreach (Syvolix catalogo in SyvolixContent.syvolixCollection)
 					{
-						if(categoria.id == premium.id && premium.is_favorite == false)
+						if(categoria.id == catalogo.id && catalogo.is_favorite == false)
 						{
 							Downloadcat.setCustomStyle("buttonDownloadSearchOn");
 							Downloadcat.clickCallback = null;	
@@ -208,9 +208,9 @@ public class iGUICode_Syvolix9Search : MonoBehaviour
 				
 					iGUIButton Favcat = menuCategoria.addElement <iGUIButton> ();
 					bool bfav = true;
-					foreach (Syvolix premium in SyvolixContent.syvolixCollection)
+					foreach (Syvolix catalogo in SyvolixContent.syvolixCollection)
 					{
-						if(categoria.id == premium.id && premium.is_favorite == true)
+						if(categoria.id == catalogo.id && catalogo.is_favorite == true)
 						{
 							Favcat.setCustomStyle("buttonFavoriteSearchOn");
 							Favcat.clickCallback = null;
@@ -279,8 +279,8 @@ public class iGUICode_Syvolix9Search : MonoBehaviour
 		if(listBox.GetComponentsInChildren<iGUIContainer>() != null) {
 			iGUIElement[] hijos = listBox.GetComponentsInChildren<iGUIContainer>();
 				foreach(iGUIElement child in hijos) {
-					string catBao  = child.GetComponent <iGUIContainer>().variableName;
-					if (catBao == cat){
+					string nom  = child.GetComponent <iGUIContainer>().variableName;
+					if (nom == cat){
 						return true;
 					}
 				}
