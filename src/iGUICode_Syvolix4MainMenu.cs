@@ -402,10 +402,9 @@ public class iGUICode_Syvolix4MainMenu : MonoBehaviour
       {
         System.IO.Directory.CreateDirectory(pathFolder);
       }
-      byte[] bb = downloadWWW.bytes;
       //Decompress
       string datosZIP = Application.temporaryCachePath + "/syvolix/" + channel + "/syvolix.zip";
-      System.IO.File.WriteAllBytes(datosZIP, bb);
+      System.IO.File.WriteAllBytes(datosZIP, downloadWWW.bytes);
 
       ICSharpCode.SharpZipLib.Zip.ZipInputStream zipInputStream = new ICSharpCode.SharpZipLib.Zip.ZipInputStream(System.IO.File.OpenRead(datosZIP));
       ICSharpCode.SharpZipLib.Zip.ZipEntry zipEntry;
