@@ -176,8 +176,9 @@ public class OnlineTests
 		Assert.Contains("iGUILabel label1 \"Mesa auxiliar Nogal\"", detail);
 		Assert.Contains("[stats] ficha id 103 ", server.Log.ToString());
 		Assert.Contains("iGUIButton b103", Do(p, "click buttonMenuAtras", "show"));
-		string ar = Do(p, "click bAR104", "show");
-		Assert.Contains("scene Syvolix-7-ProdAR", ar);
+		Do(p, "click bAR104");
+		string ar = Do(p, "show");
+		Assert.StartsWith("scene Syvolix-7-ProdAR", ar);
 		Assert.Contains("object mesa_comedor_roble tag=aparentia", ar);
 		Assert.Contains("[stats] modelo id 104 ", server.Log.ToString());
 		Do(p, "click buttonMenuAtras");
